@@ -1,0 +1,39 @@
+using Torvovex.Base.Models;
+
+namespace Torvovex.Pages.Soilmanagement;
+
+public partial class MicrowaveTest : ContentPage
+{
+    public MicrowaveTest(Page previewPage)
+    {
+        InitializeComponent();
+        // The caller page reappears when this page leaves by any route, so cancellation resolves
+        // the task with null; after a normal accept, TrySetResult keeps the earlier result.
+        previewPage.Appearing += Rejected;
+    }
+
+    protected override bool OnBackButtonPressed()
+    {
+        Rejected();
+        return true;
+    }
+
+    private void Rejected(object? sender = null, EventArgs? e = null)
+    {
+        if (BindingContext is MicrowaveTestModel mwt)
+        {
+            mwt.ActionTask.TrySetResult(null);
+        }
+    }
+
+    public static async Task<double?> Show(Page previewPage)
+    {
+        var test = new MicrowaveTest(previewPage);
+        var context = (MicrowaveTestModel)test.BindingContext;
+        await AppShell.Navigation.PushAsync(test);
+        // Pops only after a result exists; Result cannot block here.
+        await context.ActionTask.Task;
+        await AppShell.Navigation.PopAsync();
+        return context.ActionTask.Task.Result;
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.Versioning;
+namespace Torvovex.Pages.Soilmanagement;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class SoilPage : ContentPage
+{
+	/// <summary>
+	/// Binding context comes from the XAML, which creates its own SoilPageModel.
+	/// </summary>
+	public SoilPage() => InitializeComponent();
+}
