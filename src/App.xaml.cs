@@ -10,12 +10,14 @@ namespace Torvovex;
 
 public partial class App : Application
 {
+    private readonly Task loading;
+
     public App()
     {
         InitializeComponent();
         // Settings and shortcuts load off the UI thread, and shortcuts are registered only after
         // both loads finish; anything read during startup may still hold defaults.
-        _ = Task.Run(async () =>
+        loading = Task.Run(async () =>
         {
             await AppSettings.Current.Load();
             await ShortcutData.Load();
@@ -30,14 +32,17 @@ public partial class App : Application
             if (eventArgs.Data is Windows.ApplicationModel.Activation.ProtocolActivatedEventArgs protocolArgs
                 && protocolArgs.Uri.Scheme == "ms-calculator")
                 {
-                    PlatformService.Navigation.GoTo("calculator");
+                    // The shell exists only once the window is created, so the navigation is
+                    // queued behind that.
+                    Dispatcher.Dispatch(async () => await PlatformService.Navigation.GoTo("calculator"));
                 }
     }
 
-    protected override void OnStart()
+    protected override async void OnStart()
     {
-        // The launch count is bumped in memory first, then saved in the background without
-        // waiting.
+        // The launch count is bumped once the stored settings are loaded, then saved in the
+        // background without waiting.
+        await loading;
         AppSettings.Current.AppOpenTimes += 1;
         _ = Task.Run(AppSettings.Current.Save);
     }

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Controls.PlatformConfiguration;
-using Microsoft.Maui.Controls.PlatformConfiguration.AndroidSpecific;
 using Microsoft.Maui.Layouts;
 
 using CommunityToolkit.Maui;
@@ -39,6 +38,7 @@ namespace Torvovex.Dialog
 		public BaustoffeList(MaterialData selected = null)
 		{
 			InitializeComponent();
+			foreach (var list in new[] { listView1, listView2, listView3, listView4, listView5, listView6 }) list.ItemTemplate = CreateItemTemplate();
 
 			listView1.ItemsSource = baustoffeToRadioList(AppSettings.Current.BlockDatas, selected);
 			listView2.ItemsSource = baustoffeToRadioList(AppSettings.Current.StoneDatas, selected);

@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using Torvovex.Dialog;
 using Torvovex.Base.Models;
-using Torvovex.Base.Services;
 using Torvovex.Base;
 using Torvovex.Components;
 
@@ -16,7 +15,7 @@ public class BuildingMaterialsModel : AbstractBuildingMaterialsModel
     /// <summary>
     /// Passing false to the dialog; null comes back when no data set results.
     /// </summary>
-    public override async Task<DataSet?> editData(DataSet? data) => await Dialog.EditData.Show(data, false);
+    public override async Task<DataSet?> editData(DataSet? data) => await EditData.Show(data, false);
 
     public override async Task<MaterialData?> openSelectMaterial(MaterialData? selected) => await Dialog.BaustoffeList.Show(selected);
 }

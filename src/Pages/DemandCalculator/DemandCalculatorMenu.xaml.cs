@@ -1,7 +1,6 @@
 using CommunityToolkit.Mvvm.Input;
 using Torvovex.Translation;
 using Torvovex.Base.Models;
-using Torvovex.Base.Services;
 
 namespace Torvovex.Pages.DemandCalculator;
 

@@ -1,4 +1,3 @@
-using Torvovex.Assets.Resources.Strings;
 using Torvovex.Base;
 using Torvovex.Components;
 

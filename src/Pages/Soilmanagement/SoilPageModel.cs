@@ -1,5 +1,4 @@
 using Torvovex.Base.Models;
-using Torvovex.Pages.Soilmanagement.Popups;
 using System;
 using System.Threading.Tasks;
 

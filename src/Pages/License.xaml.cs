@@ -1,0 +1,9 @@
+namespace Torvovex.Pages;
+
+public partial class License : ContentPage
+{
+    public License()
+    {
+        InitializeComponent();
+    }
+}
