@@ -44,8 +44,10 @@ public class MaterialData : DataSet
         Density = density;
     }
 
+    [JsonIgnore]
     public override string[] ValueLabels => [AppResources.DensityLabel];
 
+    [JsonIgnore]
     public override double[] Values { get => [Density]; set => Density = value[0]; }
 }
 
@@ -66,8 +68,10 @@ public class PavingData : DataSet
         Pieces = pieces;
     }
 
+    [JsonIgnore]
     public override string[] ValueLabels => [AppResources.WeightPerSquareMeter, AppResources.PiecesPerSquareMeter];
 
+    [JsonIgnore]
     public override double[] Values { get => [Weight, Pieces]; set { Weight = value[0]; Pieces = value[1]; } }
 }
 
@@ -88,7 +92,9 @@ public class BinderData : DataSet
         ReductionMax = reductionMax;
     }
 
+    [JsonIgnore]
     public override string[] ValueLabels => [AppResources.ReductionMinLabel, AppResources.ReductionMaxLabel];
 
+    [JsonIgnore]
     public override double[] Values { get => [ReductionMin, ReductionMax]; set { ReductionMin = value[0]; ReductionMax = value[1]; } }
 }

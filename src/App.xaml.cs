@@ -33,8 +33,12 @@ public partial class App : Application
                 && protocolArgs.Uri.Scheme == "ms-calculator")
                 {
                     // The shell exists only once the window is created, so the navigation is
-                    // queued behind that.
-                    Dispatcher.Dispatch(async () => await PlatformService.Navigation.GoTo("calculator"));
+                    // queued behind that and behind the settings' load.
+                    Dispatcher.Dispatch(async () =>
+                    {
+                        await loading;
+                        await PlatformService.Navigation.GoTo("calculator");
+                    });
                 }
     }
 
@@ -50,6 +54,7 @@ public partial class App : Application
     protected override void OnSleep()
     {
         _ = Task.Run(() => AppSettings.Current.Save());
+        _ = Task.Run(ShortcutData.Save);
         _ = Task.Run(RegisterShortcuts);
     }
 

@@ -141,7 +141,7 @@ public abstract partial class AbstractCalculatorModel : ObservableObject
         var text = Input;
         var position = Math.Clamp(EntryCursorPosition, 0, text.Length);
         var before = text[..position];
-        var length = names.FirstOrDefault(before.EndsWith)?.Length ?? Math.Min(1, position);
+        var length = names.FirstOrDefault(name => before.EndsWith(name, StringComparison.Ordinal))?.Length ?? Math.Min(1, position);
         SetEntry(text.Remove(position - length, length), position - length);
     }
 

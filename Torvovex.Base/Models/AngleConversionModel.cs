@@ -33,6 +33,14 @@ public partial class AngleConversionModel : ObservableObject
     [ObservableProperty] private string? outputSecondText;
     [ObservableProperty] private string? formulaText;
 
+    /// <summary>
+    /// After a swap the input shows the rounded former result; until it is edited, the exact
+    /// angle behind it is converted, so swapping twice gives the first input back.
+    /// </summary>
+    private (string Texts, double Degrees)? swapped;
+    private double? angle;
+    private string InputTexts => string.Join("|", InputTextValue, InputDegreeText, InputMinuteText, InputSecondText, SelectedInputIndex);
+
     public AngleConversionModel()
     {
         selectedInputIndex = AppSettings.Current.AngleUnit;
@@ -54,9 +62,11 @@ public partial class AngleConversionModel : ObservableObject
     [RelayCommand]
     private void SwapInputOutput()
     {
-        var (text, degree, minute, second) = (OutputTextValue, OutputDegreeText, OutputMinuteText, OutputSecondText);
+        var (text, degree, minute, second, degrees) = (OutputTextValue, OutputDegreeText, OutputMinuteText, OutputSecondText, angle);
         (SelectedInputIndex, SelectedOutputIndex) = (SelectedOutputIndex, SelectedInputIndex);
         (InputTextValue, InputDegreeText, InputMinuteText, InputSecondText) = (text, degree, minute, second);
+        swapped = degrees is double d ? (InputTexts, d) : null;
+        Convert();
     }
 
     private void Convert()
@@ -67,10 +77,7 @@ public partial class AngleConversionModel : ObservableObject
         UseArcOutput = SelectedOutputAngle == Dms;
         FormulaText = Formula(SelectedInputAngle, SelectedOutputAngle);
 
-        double? degrees = UseArcInput
-            ? (InputDegreeText + InputMinuteText + InputSecondText).Length == 0 ? null
-                : (AppSettings.Parse(InputDegreeText) ?? 0) + (AppSettings.Parse(InputMinuteText) ?? 0) / 60 + (AppSettings.Parse(InputSecondText) ?? 0) / 3600
-            : AppSettings.Parse(InputTextValue) is double value ? SelectedInputAngle.ToBase(value) : null;
+        var degrees = angle = swapped is var (texts, exact) && texts == InputTexts ? exact : Degrees();
 
         OutputTextValue = degrees is double d && !UseArcOutput ? AppSettings.Current.Format(SelectedOutputAngle.FromBase(d)) : null;
         if (degrees is double total && UseArcOutput)
@@ -88,6 +95,14 @@ public partial class AngleConversionModel : ObservableObject
             OutputDegreeText = OutputMinuteText = OutputSecondText = null;
         }
     }
+
+    /// <summary>
+    /// The typed angle in degrees, null while nothing is typed.
+    /// </summary>
+    private double? Degrees() => UseArcInput
+        ? (InputDegreeText + InputMinuteText + InputSecondText).Length == 0 ? null
+            : (AppSettings.Parse(InputDegreeText) ?? 0) + (AppSettings.Parse(InputMinuteText) ?? 0) / 60 + (AppSettings.Parse(InputSecondText) ?? 0) / 3600
+        : AppSettings.Parse(InputTextValue) is double value ? SelectedInputAngle.ToBase(value) : null;
 
     /// <summary>
     /// E.g. "gon = ° · 400 / 360"; DMS counts as degrees written G + M/60 + S/3600.

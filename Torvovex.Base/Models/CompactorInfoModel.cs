@@ -44,7 +44,7 @@ public class PlateData : DataSet
 public partial class CompactorInfoModel : ObservableObject
 {
     // Compacted height per uncompacted height.
-    private const double GravelFactor = 0.85, DebrisFactor = 0.8, ClayFactor = 0.75;
+    private const double GravelFactor = 0.9, DebrisFactor = 0.8, ClayFactor = 0.7;
 
     public static CompactorData[] Compactors { get; } =
     [

@@ -131,6 +131,7 @@ public partial class SettingsModel : ObservableObject
         {
             await PlatformService.Preference.Reset();
             AppSettings.Current.Reset();
+            ShortcutData.Current.Clear();
         }
     }
 }

@@ -59,16 +59,16 @@ sealed class HostDispatcher : IDispatcher, IDispatcherProvider
         }
     }
 
-    void Execute(Action action)
+    void Execute(Action action, Action? afterEach)
     {
-        try { action(); }
+        try { action(); afterEach?.Invoke(); }
         catch (Exception ex) { onError(ex); }
     }
 
     /// <summary>Runs actions until the UI is idle: nothing queued, no one-shot timer due within a second,
     /// no thread-pool work pending or running and no more timers (Task.Delay) than at the start, and a quiet
     /// period has passed; waits at most 5 s for the thread pool and timers, <paramref name="maxMs"/> in all.</summary>
-    public void RunUntilIdle((int Workers, long Timers) baseline, Action? afterEach = null, int quietMs = 150, int maxMs = 15000)
+    public void RunUntilIdle((int Workers, long Timers) baseline, Action? afterEach = null, int quietMs = 100, int maxMs = 15000)
     {
         var start = DateTime.UtcNow;
         var quietSince = start;
@@ -76,8 +76,7 @@ sealed class HostDispatcher : IDispatcher, IDispatcherProvider
         {
             if (TryTake(TimeSpan.FromMilliseconds(10), out var action, out var repeating))
             {
-                Execute(action!);
-                afterEach?.Invoke();
+                Execute(action!, afterEach);
                 if (!repeating) quietSince = DateTime.UtcNow;
                 continue;
             }
@@ -103,7 +102,7 @@ sealed class HostDispatcher : IDispatcher, IDispatcherProvider
     /// <summary>Runs actions for ever (the UI thread's loop while no command runs).</summary>
     public void RunOne(TimeSpan wait, Action afterEach)
     {
-        if (TryTake(wait, out var action, out _)) { Execute(action!); afterEach(); }
+        if (TryTake(wait, out var action, out _)) Execute(action!, afterEach);
     }
 
     sealed class Timer(HostDispatcher dispatcher) : IDispatcherTimer

@@ -83,6 +83,7 @@ public sealed class HostSession
                 {
                     Command(commandLine.Trim());
                     dispatcher.RunUntilIdle(baseline, EnsureHandlers);
+                    if (this.answers.Count > 0) Print("! unused answers: " + string.Join(", ", this.answers));
                     if (!Ended) PrintPage();
                 }
                 catch (Exception ex) { Error(ex); }
@@ -116,7 +117,6 @@ public sealed class HostSession
         EnsureHandlers();
         ((IWindow)window).Created();
         ((IWindow)window).Activated();
-        ((IWindow)window).Resumed();
         dispatcher.RunUntilIdle(HostDispatcher.Busy(), EnsureHandlers);
         PrintPage();
     }
@@ -238,9 +238,10 @@ public sealed class HostSession
         }
     }
 
+    /// <summary>Splits "NAME = VALUE" at the last " = ", as labels may hold one ("Fläche A = a²").</summary>
     (string, string)? Pair(string arg)
     {
-        int eq = arg.IndexOf('=');
+        int eq = arg.LastIndexOf(" = ") is int spaced and >= 0 ? spaced + 1 : arg.IndexOf('=');
         if (eq >= 0) return (arg[..eq].Trim(), arg[(eq + 1)..].Trim());
         Print("! expected: NAME = VALUE");
         return null;
@@ -259,7 +260,11 @@ public sealed class HostSession
     {
         switch (node.Element)
         {
-            case VisualElement { IsEnabled: false }: Print("! disabled: " + node.Names.FirstOrDefault()); break;
+            case VisualElement { IsEnabled: false, Parent: { } parent }:
+                // A disabled control takes no input: the tap reaches the views around it.
+                if (!TapGesture(parent, false)) Print("! disabled: " + node.Names.FirstOrDefault());
+                break;
+            case Microsoft.Maui.Controls.MenuItem { IsEnabled: false }: Print("! disabled: " + node.Names.FirstOrDefault()); break;
             case Microsoft.Maui.Controls.MenuItem item: ((IMenuItemController)item).Activate(); break;
             case Button button: button.SendClicked(); break;
             case ImageButton button: button.SendClicked(); break;
@@ -268,15 +273,23 @@ public sealed class HostSession
             case Switch toggle: toggle.IsToggled = !toggle.IsToggled; break;
             case InputView entry: Focus(entry); break;
             default:
-                var (view, tap) = PageReader.Nearest(node.Element, v => v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault());
-                if (tap != null)
-                    typeof(TapGestureRecognizer).GetMethod("SendTapped", Internal)!.Invoke(tap, [view, null]);
-                else if (PageReader.RowOf(node.Element) is ({ } row, SelectableItemsView list) && list.SelectionMode != SelectionMode.None)
-                    list.SelectedItem = row.BindingContext;
-                else
-                    Print("! nothing to tap: " + node.Names.FirstOrDefault());
+                if (!TapGesture(node.Element, true)) Print("! nothing to tap: " + node.Names.FirstOrDefault());
                 break;
         }
+    }
+
+    /// <summary>Fires the nearest tap recognizer (on the element, inside it if <paramref name="inside"/>, or
+    /// around it), else selects the list row the element is in.</summary>
+    bool TapGesture(Element element, bool inside)
+    {
+        var (view, tap) = PageReader.Nearest(element, v => v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault(), inside);
+        if (tap != null)
+            typeof(TapGestureRecognizer).GetMethod("SendTapped", Internal)!.Invoke(tap, [view, null]);
+        else if (PageReader.RowOf(element) is ({ } row, SelectableItemsView list) && list.SelectionMode != SelectionMode.None)
+            list.SelectedItem = row.BindingContext;
+        else
+            return false;
+        return true;
     }
 
     void Focus(VisualElement? element)
@@ -294,7 +307,6 @@ public sealed class HostSession
         entry.Text = value;
         (entry as Entry)?.SendCompleted();
         Focus(null);
-        entry.SetValue(isFocusedKey, false);
     }
 
     void Slide(string value)
@@ -320,8 +332,8 @@ public sealed class HostSession
     void Drag(string row, string target)
     {
         if (Find(row) is not { } from || Find(target) is not { } to) return;
-        var (source, drag) = PageReader.Nearest(PageReader.RowOf(from.Element).Item1 ?? from.Element, v => v.GestureRecognizers.OfType<DragGestureRecognizer>().FirstOrDefault());
-        var (_, drop) = PageReader.Nearest(PageReader.RowOf(to.Element).Item1 ?? to.Element, v => v.GestureRecognizers.OfType<DropGestureRecognizer>().FirstOrDefault());
+        var (source, drag) = PageReader.Nearest(PageReader.RowOf(from.Element).Row ?? from.Element, v => v.GestureRecognizers.OfType<DragGestureRecognizer>().FirstOrDefault());
+        var (_, drop) = PageReader.Nearest(PageReader.RowOf(to.Element).Row ?? to.Element, v => v.GestureRecognizers.OfType<DropGestureRecognizer>().FirstOrDefault());
         if (drag == null || drop == null) { Print("! cannot drag " + row + " onto " + target); return; }
         var start = (DragStartingEventArgs)typeof(DragGestureRecognizer).GetMethod("SendDragStarting", Internal)!.Invoke(drag, [source, null, null])!;
         if (start.Cancel) return;
@@ -349,9 +361,10 @@ public sealed class HostSession
         Focus(null);
         ((IWindow)window).Deactivated();
         ((IWindow)window).Stopped();
+        ((IWindow)window).Destroying();
         dispatcher.RunUntilIdle(HostDispatcher.Busy(), EnsureHandlers, quietMs: 300);
         Ended = true;
-        Print("(the app sleeps; bye)");
+        Print("(the app sleeps and its window closes; bye)");
     }
 
     // ---- MAUI's services with the host's dialogs

@@ -37,14 +37,14 @@ static class PageReader
     public static List<Node> Read(Page page)
     {
         var nodes = new List<Node>();
-        foreach (var child in Children(page)) Walk(child, nodes, false);
+        foreach (var child in Children(page)) Walk(child, nodes);
         return nodes;
     }
 
     static IEnumerable<Element> Children(Element e) =>
         (e as IVisualTreeElement)?.GetVisualChildren().OfType<Element>() ?? [];
 
-    static void Walk(Element e, List<Node> nodes, bool inRow)
+    static void Walk(Element e, List<Node> nodes)
     {
         if (e is VisualElement { IsVisible: false }) return;
         string type = e.GetType().FullName!;
@@ -60,7 +60,8 @@ static class PageReader
             case View when type == "Torvovex.Components.ItemPicker":
                 var selected = Get(e, "SelectedItem") ?? (Get(e, "ItemsSource") as IEnumerable)?.Cast<object>()
                     .ElementAtOrDefault((int)(Get(e, "SelectedIndex") ?? -1));
-                nodes.Add(new(e, $"{Text(e, "Title")}: {(selected == null ? "" : Text(selected, "Name"))}", Names(Text(e, "Title"), Text(e, "DialogTitle"), e.AutomationId)));
+                string? title = Text(e, "Title") is { Length: > 0 } t ? t : Text(e, "DialogTitle");
+                nodes.Add(new(e, $"{title}: {(selected == null ? "" : Text(selected, "Name"))}", Names(Text(e, "Title"), Text(e, "DialogTitle"), e.AutomationId)));
                 return;
             case InputView input:
                 string? label = Text(e, "Label") is { Length: > 0 } l ? l : input.Placeholder is { Length: > 0 } p ? p : "Entry";
@@ -105,7 +106,7 @@ static class PageReader
         }
         foreach (var child in Children(e))
         {
-            Walk(child, nodes, inRow);
+            Walk(child, nodes);
             // A check box, switch or radio button without text takes the label right after it as its caption.
             if (nodes.Count >= 2 && nodes[^2] is { Element: CheckBox or Switch or RadioButton } mark && nodes[^1] is { Element: Label } next
                 && mark.Line is "[x]" or "[ ]" or "[on]" or "[off]" or "(x) " or "( ) ")
@@ -141,7 +142,7 @@ static class PageReader
             }
             current[item] = row;
             var parts = new List<Node>();
-            Walk(row, parts, true);
+            Walk(row, parts);
             var line = string.Join(" | ", parts.Where(p => p.Line != null).Select(p => p.Line));
             var menu = MenuItems(row).Select(MenuName).ToList();
             nodes.Add(new(row, "- " + line + (menu.Count > 0 ? "  (menu: " + string.Join(", ", menu) + ")" : ""), Names(line)));
@@ -159,10 +160,11 @@ static class PageReader
         for (var p = e.Parent; p != null && p is not Page; p = p.Parent) yield return p;
     }
 
-    /// <summary>The first view (itself, then inside, then around it) that has what <paramref name="pick"/> picks.</summary>
-    public static (View?, T?) Nearest<T>(Element e, Func<View, T?> pick) where T : class
+    /// <summary>The first view (itself, then inside if <paramref name="inside"/>, then around it) that has what
+    /// <paramref name="pick"/> picks.</summary>
+    public static (View?, T?) Nearest<T>(Element e, Func<View, T?> pick, bool inside = true) where T : class
     {
-        foreach (var view in Descendants(e).Prepend(e).Concat(Ancestors(e)).OfType<View>())
+        foreach (var view in (inside ? Descendants(e) : []).Prepend(e).Concat(Ancestors(e)).OfType<View>())
             if (pick(view) is { } found) return (view, found);
         return (null, null);
     }
@@ -174,7 +176,7 @@ static class PageReader
     }
 
     /// <summary>The row of a list that <paramref name="e"/> belongs to, and the list.</summary>
-    public static (View?, Element?) RowOf(Element e)
+    public static (View? Row, Element? List) RowOf(Element e)
     {
         for (var p = e; p?.Parent != null; p = p.Parent)
             if (p.Parent is ItemsView or ListView && p is View row) return (row, p.Parent);
@@ -184,6 +186,7 @@ static class PageReader
     /// <summary>The context-menu and swipe items of an element (or of the row or view around it).</summary>
     public static List<Microsoft.Maui.Controls.MenuItem> MenuItems(Element e)
     {
+        e = RowOf(e).Row ?? e;
         var (_, flyout) = Nearest(e, v => FlyoutBase.GetContextFlyout(v) as MenuFlyout);
         var (_, swipe) = Nearest(e, v => v as SwipeView);
         var items = new List<Microsoft.Maui.Controls.MenuItem>();

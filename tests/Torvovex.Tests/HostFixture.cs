@@ -24,6 +24,16 @@ public static class Host
         return HostSession.Start([], DataFolder);
     });
 
+    /// <summary>Starts the host when the tests load, so that tests reaching the app directly (e.g. through
+    /// <c>Application.Current</c>) find it running whatever test comes first. A failed start is reported by
+    /// each test's first Run.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void StartEarly()
+    {
+        try { _ = session.Value; }
+        catch (InvalidOperationException) { }
+    }
+
     /// <summary>What the app showed when it started: the main page.</summary>
     public static string Started => session.Value.StartOutput;
 

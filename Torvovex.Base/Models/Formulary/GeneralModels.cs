@@ -6,8 +6,8 @@ public class PythagorasModel : FormularyBaseModel
 {
     public PythagorasModel() : base(AppResources.FormularyPythagorean)
     {
-        var a = Length(AppResources.FormularyLeg, "a", "√(c² − b²)");
-        var b = Length(AppResources.FormularyLeg, "b", "√(c² − a²)");
+        var a = Length(AppResources.FormularyLeg, "a");
+        var b = Length(AppResources.FormularyLeg, "b");
         var c = Length(AppResources.FormularyHypotenuse, "c", "√(a² + b²)");
         Rule(c, () => Sqrt(Sq(a.V) + Sq(b.V)));
         Rule(a, () => Sqrt(Sq(c.V) - Sq(b.V)));
@@ -19,8 +19,8 @@ public class GradientModel : FormularyBaseModel
 {
     public GradientModel() : base(AppResources.FormularyGradient)
     {
-        var h = Length(AppResources.FormularyHeightDifference, "h", "l · p / 100");
-        var l = Length(AppResources.Length, "l", "100 · h / p");
+        var h = Length(AppResources.FormularyHeightDifference, "h");
+        var l = Length(AppResources.Length, "l");
         var s = Length(AppResources.FormularySlopeLength, "s", "√(h² + l²)");
         var p = Add(AppResources.FormularyGradientPercent, "p", Dimension.Percent, "100 · h / l");
         var α = Angle("α", "arctan(h / l)");

@@ -1,0 +1,23 @@
+namespace Torvovex.Tests;
+
+public class CompactorTests
+{
+    [Fact]
+    public void CompactorPlateAndFillingGiveTheCompactedHeights()
+    {
+        Host.Home();
+        Host.Run("tap Informationen");
+        Host.Run("tap Anbauverdichter");
+        Assert.Contains("Variable Plattenbreite", Host.Run("tap Anbauverdichter AV 500"));
+        Host.Run("tap Variable Plattenbreite");
+        Assert.Contains("Plattenbreite: 0,5 m", Host.Run("tap 0,5 m"));
+        var page = Host.Run("slide 0,4");
+        Assert.Contains("Kies: 0,36 m", page);
+        Assert.Contains("Schotter: 0,32 m", page);
+        Assert.Contains("Lehm/Ton: 0,28 m", page);
+        Host.Run("tap Anbauverdichter");
+        page = Host.Run("tap Anbauverdichter AV 800");
+        Assert.DoesNotContain("Variable Plattenbreite", page);
+        Assert.Contains("Plattenbreite: 0,8 m", page);
+    }
+}
