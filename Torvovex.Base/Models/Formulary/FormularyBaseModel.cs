@@ -37,7 +37,7 @@ public partial class FormularyInput : ObservableObject
 /// results that are not positive and finite (values that don't fit) are skipped as well.
 /// All lengths share one unit, so the formulas need no conversion.
 /// </summary>
-public abstract partial class FormularyBaseModel : ObservableObject
+public abstract partial class FormularyBaseModel : UnitsModel
 {
     /// <summary>
     /// Seven slots, so that the page's unused fields bind to a hidden input rather than to null.
@@ -45,7 +45,6 @@ public abstract partial class FormularyBaseModel : ObservableObject
     private readonly FormularyInput[] slots = [new(), new(), new(), new(), new(), new(), new()];
     private readonly List<FormularyInput> inputs = [];
     private readonly List<(FormularyInput Target, Func<double> Formula)> rules = [];
-    private int lengthUnit = AppSettings.Current.LengthUnit;
 
     public string Title { get; }
     public FormularyInput Input1 => slots[0];
@@ -55,8 +54,6 @@ public abstract partial class FormularyBaseModel : ObservableObject
     public FormularyInput Input5 => slots[4];
     public FormularyInput Input6 => slots[5];
     public FormularyInput Input7 => slots[6];
-
-    public string CurrentLengthUnit => Unit.Lengths[lengthUnit].Symbol;
 
     protected FormularyBaseModel(string title) => Title = title;
 
@@ -139,13 +136,10 @@ public abstract partial class FormularyBaseModel : ObservableObject
         }
     }
 
-    [RelayCommand]
-    private async Task ChangeLengthUnits()
-    {
-        lengthUnit = await PlatformService.Dialog.UnitSelector(AppResources.Length, Unit.Lengths, lengthUnit);
-        OnPropertyChanged(nameof(CurrentLengthUnit));
-        inputs.ForEach(SetUnit);
-    }
+    /// <summary>
+    /// Another length unit keeps the numbers and shows the new unit.
+    /// </summary>
+    protected override void UnitsChanged(double length, double weight) => inputs.ForEach(SetUnit);
 
     private void SetUnit(FormularyInput input) => input.Unit = input.Dimension switch
     {
