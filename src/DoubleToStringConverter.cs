@@ -19,11 +19,11 @@ public class DoubleToStringConverter : IValueConverter
 
 	public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
 	{
-		// Empty or whitespace text yields null rather than zero; text that is not a number in the
-		// given culture throws a FormatException.
-		if (!string.IsNullOrWhiteSpace(value as string))
+		// Empty or whitespace text, or text that is not a number in the given culture, yields null
+		// rather than zero.
+		if (double.TryParse(value as string, NumberStyles.Float | NumberStyles.AllowThousands, culture, out var number))
 		{
-			return System.Convert.ToDouble(value, culture);
+			return number;
 		}
 		return null;
 	}

@@ -83,7 +83,7 @@ public partial class AngleConversionModel : ObservableObject
         if (degrees is double total && UseArcOutput)
         {
             // Whole seconds rounded to the set places; a rounded-up 60'' carries into the minutes.
-            var seconds = Math.Round(Math.Abs(total) * 3600, AppSettings.Current.DecimalPlaces);
+            var seconds = Math.Round(Math.Abs(total) * 3600, AppSettings.Current.DecimalPlaces, MidpointRounding.AwayFromZero);
             var whole = Math.Floor(seconds / 60);
             var sign = total < 0 ? "-" : "";
             OutputDegreeText = sign + Math.Floor(whole / 60);
@@ -97,12 +97,18 @@ public partial class AngleConversionModel : ObservableObject
     }
 
     /// <summary>
-    /// The typed angle in degrees, null while nothing is typed.
+    /// The typed angle in degrees, null while nothing is typed. Minutes and seconds take the sign of the degrees.
     /// </summary>
-    private double? Degrees() => UseArcInput
-        ? (InputDegreeText + InputMinuteText + InputSecondText).Length == 0 ? null
-            : (AppSettings.Parse(InputDegreeText) ?? 0) + (AppSettings.Parse(InputMinuteText) ?? 0) / 60 + (AppSettings.Parse(InputSecondText) ?? 0) / 3600
-        : AppSettings.Parse(InputTextValue) is double value ? SelectedInputAngle.ToBase(value) : null;
+    private double? Degrees()
+    {
+        if (!UseArcInput)
+            return AppSettings.Parse(InputTextValue) is double value ? SelectedInputAngle.ToBase(value) : null;
+        if ((InputDegreeText + InputMinuteText + InputSecondText).Length == 0)
+            return null;
+        var degrees = AppSettings.Parse(InputDegreeText) ?? 0;
+        var rest = (AppSettings.Parse(InputMinuteText) ?? 0) / 60 + (AppSettings.Parse(InputSecondText) ?? 0) / 3600;
+        return double.IsNegative(degrees) ? degrees - rest : degrees + rest;
+    }
 
     /// <summary>
     /// E.g. "gon = ° · 400 / 360"; DMS counts as degrees written G + M/60 + S/3600.

@@ -125,9 +125,10 @@ public partial class CompactorInfoModel : ObservableObject
         {
             GravelFillText = DebrisFillText = ClayFillText = null;
         }
-        else if (value != Format(PlateFillingValue))
+        else
         {
             PlateFillingValue = Math.Clamp(height, SliderMin, SliderMax);
+            OnPlateFillingValueChanged(PlateFillingValue);
         }
     }
 

@@ -6,7 +6,11 @@ public class CompactorTests
     public void CompactorPlateAndFillingGiveTheCompactedHeights()
     {
         Host.Home();
-        Host.Run("tap Informationen");
+        Assert.Contains("Anbauverdichter: Anbauverdichter AV 250", Host.Run("tap Informationen"));
+        Host.Run("slide 0,3");
+        Assert.Contains("Schütthöhe unverdichtet: 0,3 m", Host.Run("type Schütthöhe unverdichtet = 0,8"));
+        Assert.Contains("Kies:  m", Host.Run("type Schütthöhe unverdichtet = abc"));
+        Assert.Contains("Kies: 0,27 m", Host.Run("type Schütthöhe unverdichtet = 0,3"));
         Host.Run("tap Anbauverdichter");
         Assert.Contains("Variable Plattenbreite", Host.Run("tap Anbauverdichter AV 500"));
         Host.Run("tap Variable Plattenbreite");

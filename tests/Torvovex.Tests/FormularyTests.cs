@@ -94,5 +94,10 @@ public class FormularyTests
         Assert.Contains("Grad: 30 °", page);
         Assert.Contains("Min: 30 '", page);
         Assert.Contains("Sek: 0 ''", page);
+        // Minutes and seconds take the sign of the degrees.
+        Host.Run("tap ButtonSwap");
+        Host.Run("type Grad = -30");
+        Host.Run("type Sek = 36");
+        Assert.Contains("Ergebnis: -30,51 °", Host.Run("type Min = 30"));
     }
 }

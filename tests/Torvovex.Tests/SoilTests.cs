@@ -35,6 +35,19 @@ public class SoilTests
         Assert.Contains("Bindemittelanteil: 5 %", page);
         Assert.Contains("Bindemittelmenge: 900kg", page);
         Assert.Contains("\n36\n", Host.Run("type Entry = 25"));
+        // Text that is no number gives no amount, and the field keeps working.
+        Assert.Contains("Bindemittelmenge: kg", Host.Run("type Bodenvolumen = abc"));
+        Assert.Contains("Bindemittelmenge: 1800kg", Host.Run("type Bodenvolumen = 20"));
+        // 1,125 t rounds half away from zero, as the calculator does.
+        Host.Run("type Bodenvolumen = 10");
+        Host.Run("tap Bindemittelart");
+        Host.Run("tap Mischbinder 70/30");
+        Host.Run("tap kg");
+        page = Host.Run("tap Tonne (t)");
+        Assert.Contains("Bindemittelanteil: 6,25 %", page);
+        Assert.Contains("Bindemittelmenge: 1,13t", page);
+        Host.Run("tap t");
+        Host.Run("tap Kilogramm (kg)");
         Assert.Contains("Protokollvorlage.pdf (", Host.Run("tap Protokollvorlage für das Labor"));
     }
 
