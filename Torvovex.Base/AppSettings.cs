@@ -133,9 +133,14 @@ public class AppSettings
     }
 
     /// <summary>
+    /// Rounds to the decimal places set, halves away from zero as the calculator does.
+    /// </summary>
+    public double Round(double value) => Math.Round(value, DecimalPlaces, MidpointRounding.AwayFromZero);
+
+    /// <summary>
     /// Rounds to the decimal places set and writes the number in the current culture.
     /// </summary>
-    public string Format(double value) => Math.Round(value, DecimalPlaces, MidpointRounding.AwayFromZero).ToString(CultureInfo.CurrentCulture);
+    public string Format(double value) => Round(value).ToString(CultureInfo.CurrentCulture);
 
     /// <summary>
     /// Reads a number written in the current culture; empty text or no number gives null.

@@ -102,5 +102,5 @@ public abstract partial class AbstractSoilPageModel : UnitsModel
         UpdateWeight();
     }
 
-    private static double? Round(double? value) => value is double v && double.IsFinite(v) ? Math.Round(v, AppSettings.Current.DecimalPlaces, MidpointRounding.AwayFromZero) : null;
+    private static double? Round(double? value) => value is double v && double.IsFinite(v) ? AppSettings.Current.Round(v) : null;
 }

@@ -83,7 +83,7 @@ public partial class AngleConversionModel : ObservableObject
         if (degrees is double total && UseArcOutput)
         {
             // Whole seconds rounded to the set places; a rounded-up 60'' carries into the minutes.
-            var seconds = Math.Round(Math.Abs(total) * 3600, AppSettings.Current.DecimalPlaces, MidpointRounding.AwayFromZero);
+            var seconds = AppSettings.Current.Round(Math.Abs(total) * 3600);
             var whole = Math.Floor(seconds / 60);
             var sign = total < 0 ? "-" : "";
             OutputDegreeText = sign + Math.Floor(whole / 60);

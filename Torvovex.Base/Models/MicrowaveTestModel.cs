@@ -38,7 +38,7 @@ public partial class MicrowaveTestModel : UnitsModel
         if (Num(WetTextValue) is double wet && Num(DryTextValue) is double dry && dry > 0 && wet >= dry)
         {
             ResultWeight = Show(wet - dry);
-            percent = Math.Round((wet - dry) / dry * 100, AppSettings.Current.DecimalPlaces, MidpointRounding.AwayFromZero);
+            percent = AppSettings.Current.Round((wet - dry) / dry * 100);
         }
         ResultPercent = Show(percent);
     }
