@@ -85,10 +85,10 @@ public partial class App : Application
     private void AppActions_OnAppAction(object? sender, AppActionEventArgs e)
     {
         // If another App instance has become Current, this handler belongs to a stale instance; it
-        // unsubscribes that instance and drops the event instead of triggering the shortcut twice.
-        if (Current != this && Current is App app)
+        // unsubscribes itself and drops the event instead of triggering the shortcut twice.
+        if (Current != this && Current is App)
         {
-            AppActions.OnAppAction -= app.AppActions_OnAppAction;
+            AppActions.OnAppAction -= AppActions_OnAppAction;
             return;
         }
         MainThread.BeginInvokeOnMainThread(async () => await ShortcutData.TriggerShortcut(

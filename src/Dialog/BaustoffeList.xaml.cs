@@ -20,7 +20,7 @@ namespace Torvovex.Dialog
 	{
 		/// <summary>
 		/// The dialog's result; it completes exactly once, with the tapped material or null when
-		/// the dialog is dismissed. A second SetResult call would throw.
+		/// the dialog is dismissed; a later tap, cancel or back press leaves it as it is.
 		/// </summary>
 		private readonly TaskCompletionSource<MaterialData> ActionTask = new TaskCompletionSource<MaterialData>();
 		public Task<MaterialData> Action
@@ -50,7 +50,7 @@ namespace Torvovex.Dialog
 
 		protected override bool OnBackButtonPressed()
 		{
-			ActionTask.SetResult(null);
+			ActionTask.TrySetResult(null);
 
 			return base.OnBackButtonPressed();
 		}
@@ -69,8 +69,8 @@ namespace Torvovex.Dialog
 					{
 						// The result is set before the pop, so the awaiting caller gets the
 						// material even if the pop is still running.
-						ActionTask.SetResult(data);
-						await Navigation.PopModalAsync();
+						if (ActionTask.TrySetResult(data))
+							await Navigation.PopModalAsync();
 					}
 				}
 			}
@@ -78,8 +78,8 @@ namespace Torvovex.Dialog
 
 		private async void Rejected(object sender = null, EventArgs e = null)
 		{
-			ActionTask.SetResult(null);
-            await Navigation.PopModalAsync();
+			if (ActionTask.TrySetResult(null))
+				await Navigation.PopModalAsync();
         }
 
         /// <summary>

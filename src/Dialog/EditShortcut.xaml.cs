@@ -47,7 +47,7 @@ namespace Torvovex.Dialog
 
 		protected override bool OnBackButtonPressed()
 		{
-			ActionTask.SetResult(null);
+			ActionTask.TrySetResult(null);
 
 			return base.OnBackButtonPressed();
 		}
@@ -106,21 +106,23 @@ namespace Torvovex.Dialog
 
 			var s = new ShortcutData(name, address);
 			
-			// A "page:" address is rebuilt as an offline shortcut. The index is parsed from the
-			// raw entry text, so a non-numeric index throws here.
+			// A "page:" address is rebuilt as an offline shortcut. An index that is no page of the
+			// list keeps the dialog open.
 			if (address.StartsWith("page:", StringComparison.OrdinalIgnoreCase))
 			{
-				s = new ShortcutData(name, Convert.ToInt32(entryAddress.Text?.Substring(5, entryAddress.Text.Length - 5), System.Globalization.CultureInfo.InvariantCulture));
+				if (!int.TryParse(address.Substring(5), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var page) || page < 0 || page >= InternalLink.List.Count)
+					return;
+				s = new ShortcutData(name, page);
 			}
 
-			ActionTask.SetResult(s);
-			await Navigation.PopModalAsync();
+			if (ActionTask.TrySetResult(s))
+				await Navigation.PopModalAsync();
 		}
 
 		private async void Rejected(object sender = null, EventArgs e = null)
 		{
-			ActionTask.SetResult(null);
-            await Navigation.PopModalAsync();
+			if (ActionTask.TrySetResult(null))
+				await Navigation.PopModalAsync();
         }
 
 		public static async Task<ShortcutData> Show(ShortcutData link = null)

@@ -57,8 +57,8 @@ public partial class RadioList
     }
     protected override bool OnBackButtonPressed()
     {
-        // SetResult throws if a tap or check already completed the task.
-        ActionTask.SetResult(-1);
+        // TrySetResult leaves a choice that a tap or check already made.
+        ActionTask.TrySetResult(-1);
         return base.OnBackButtonPressed(); // デフォルトの処理を続けたい場合
     }
     private async void TapGestureRecognizer_Tapped(object sender, TappedEventArgs e)
@@ -68,16 +68,16 @@ public partial class RadioList
             if (element.BindingContext is RadioItem item)
             {
                 // IndexOf finds the item by reference, so repeated strings in list still give
-                // their own position.
-                ActionTask.SetResult(items.IndexOf(item));
-                await Navigation.PopModalAsync();
+                // their own position. A check of the same tap may have chosen already.
+                if (ActionTask.TrySetResult(items.IndexOf(item)))
+                    await Navigation.PopModalAsync();
             }
         }
     }
     private async void Rejected(object? sender = null, EventArgs? e = null)
     {
-        ActionTask.SetResult(-1);
-        await Navigation.PopModalAsync();
+        if (ActionTask.TrySetResult(-1))
+            await Navigation.PopModalAsync();
     }
     private async void RadioButton_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {

@@ -43,7 +43,7 @@ public class DemandTests
     }
 
     [Fact]
-    public void MaterialDialogListsSixGroupsAndCancelKeepsTheMaterial()
+    public async Task MaterialDialogListsSixGroupsAndCancelKeepsTheMaterial()
     {
         Open("Baustoffe");
         var dialog = Host.Run("tap Material wählen");
@@ -52,6 +52,10 @@ public class DemandTests
         Host.Run("tap ( ) Kies 0/16");
         Assert.Contains("(x) Kies 0/16", Host.Run("tap Material wählen"));
         Assert.Contains("Dichte: 1,9 t/m³: Kies 0/16", Host.Run("tap Abbrechen"));
+        // Back pressed again while the dialog is closing changes nothing.
+        Host.Run("tap Material wählen");
+        await Host.BackTwiceOnDialog();
+        Assert.Contains("Dichte: 1,9 t/m³: Kies 0/16", Host.Run("show"));
     }
 
     [Fact]

@@ -40,6 +40,18 @@ public static class Host
     /// <summary>Runs a host command; <paramref name="answers"/> answer the alerts and prompts it raises.</summary>
     public static string Run(string command, params string[] answers) => session.Value.Run(command, answers);
 
+    /// <summary>Runs on the app's UI thread.</summary>
+    public static Task OnUi(Func<Task> action) => Application.Current!.Dispatcher.DispatchAsync(action);
+
+    /// <summary>Presses back twice on the dialog in front, the second time while it is still closing.</summary>
+    public static Task BackTwiceOnDialog() => OnUi(() =>
+    {
+        var dialog = Application.Current!.Windows[0].Navigation.ModalStack[^1];
+        dialog.SendBackButtonPressed();
+        dialog.SendBackButtonPressed();
+        return Task.CompletedTask;
+    });
+
     /// <summary>Goes back until the main page is in front and returns it.</summary>
     public static string Home()
     {

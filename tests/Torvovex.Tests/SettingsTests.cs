@@ -19,8 +19,13 @@ public class SettingsTests
     }
 
     [Fact]
-    public void DecimalPlacesAndWeightUnitReachACalculator()
+    public async Task DecimalPlacesAndWeightUnitReachACalculator()
     {
+        // Back pressed again while the dialog is closing changes nothing.
+        Settings();
+        Host.Run("tap Nachkommastellen");
+        await Host.BackTwiceOnDialog();
+        Assert.Contains("# Einstellungen", Host.Run("show"));
         Choose("Nachkommastellen", "3");
         Choose("Gewicht", "Tonne (t)");
         Host.Home();

@@ -5,10 +5,7 @@ namespace Torvovex.Tests;
 
 public class ShortcutsTests
 {
-    /// <summary>Runs on the app's UI thread, where the list is bound.</summary>
-    static Task OnUi(Func<Task> action) => Application.Current!.Dispatcher.DispatchAsync(action);
-
-    static Task Clear() => OnUi(async () => { ShortcutData.Current.Clear(); await ShortcutData.Save(); });
+    static Task Clear() => Host.OnUi(async () => { ShortcutData.Current.Clear(); await ShortcutData.Save(); });
 
     static async Task<string[]> Stored() =>
         JsonSerializer.Deserialize<List<ShortcutData>>(await PlatformService.Preference.Get("Shortcuts"))!.Select(s => s.Name).ToArray();
@@ -29,6 +26,11 @@ public class ShortcutsTests
         Host.Run("tap Schnellzugriffe");
         Add("Wetter", "example.com/wetter");
         Add("Büro", "+49 711 1234");
+        // A page address whose index is no page of the list keeps the dialog open.
+        Add("Seite", "page:abc");
+        Host.Run("type Adresse = page:99");
+        Assert.Contains("Adresse: page:99", Host.Run("tap OK"));
+        Host.Run("tap Abbrechen");
         Host.Run("tap Hinzufügen");
         Host.Run("tap arrow_drop_down.png");
         Host.Run("tap Taschenrechner");
@@ -52,7 +54,7 @@ public class ShortcutsTests
     [Fact]
     public async Task JumpListActionOpensTheShortcut()
     {
-        await OnUi(async () =>
+        await Host.OnUi(async () =>
         {
             ShortcutData.Current.Clear();
             ShortcutData.Current.Add(new ShortcutData("Rechner", 9));
@@ -63,6 +65,18 @@ public class ShortcutsTests
         Host.Home();
         Assert.Contains("Öffne: https://example.com/wetter", Host.Run("action 1"));
         Assert.Contains("# Taschenrechner", Host.Run("action 0"));
+        // A second App instance takes over the actions, every time.
+        var first = Application.Current!;
+        await Host.OnUi(() => { _ = new App(); return Task.CompletedTask; });
+        Assert.Contains("Öffne: https://example.com/wetter", Host.Run("action 1"));
+        Assert.Contains("Öffne: https://example.com/wetter", Host.Run("action 1"));
+        // Back to the first App: the second one's handler leaves on the next action, and the first
+        // one's, which left while it was stale, comes back.
+        Application.Current = first;
+        Host.Run("action 1");
+        AppActions.OnAppAction += typeof(App).GetMethod("AppActions_OnAppAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .CreateDelegate<EventHandler<AppActionEventArgs>>(first);
+        Assert.Contains("Öffne: https://example.com/wetter", Host.Run("action 1"));
         await Clear();
         Host.Home();
     }
@@ -71,7 +85,7 @@ public class ShortcutsTests
     public async Task ListSurvivesSaveAndLoadInItsOrder()
     {
         string[] names = [];
-        await OnUi(async () =>
+        await Host.OnUi(async () =>
         {
             ShortcutData.Current.Clear();
             foreach (var name in new[] { "C", "A", "B" })

@@ -52,7 +52,7 @@ public class SoilTests
     }
 
     [Fact]
-    public void MicrowaveTestGivesTheNaturalWaterContent()
+    public async Task MicrowaveTestGivesTheNaturalWaterContent()
     {
         OpenSoilPage();
         Host.Run("tap microwave.png");
@@ -63,5 +63,9 @@ public class SoilTests
         Assert.Contains("Wassergehalt: 100g", page);
         Assert.Contains("Wassergehalt: 25%", page);
         Assert.Contains("Natürlicher Wassergehalt: 25 %", Host.Run("tap Übernehmen"));
+        // The navigation bar's back arrow closes the test alone.
+        Host.Run("tap microwave.png");
+        await Host.OnUi(() => Shell.Current.GoToAsync(".."));
+        Assert.Contains("# Bodenverbesserung", Host.Run("show"));
     }
 }

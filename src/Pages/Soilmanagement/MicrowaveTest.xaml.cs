@@ -31,9 +31,12 @@ public partial class MicrowaveTest : ContentPage
         var test = new MicrowaveTest(previewPage);
         var context = (MicrowaveTestModel)test.BindingContext;
         await AppShell.Navigation.PushAsync(test);
-        // Pops only after a result exists; Result cannot block here.
+        // Pops only after a result exists, and only if the navigation bar's back arrow has not
+        // already closed the page; Result cannot block here.
         await context.ActionTask.Task;
-        await AppShell.Navigation.PopAsync();
+        previewPage.Appearing -= test.Rejected;
+        if (AppShell.Navigation.NavigationStack.Contains(test))
+            await AppShell.Navigation.PopAsync();
         return context.ActionTask.Task.Result;
     }
 }

@@ -34,12 +34,12 @@ namespace Microsoft.Maui.Controls.Generated
 
         static bool ShouldUseSetter(BindingMode mode, BindableProperty bindableProperty)
         {
-            return mode == BindingMode.TwoWay || mode == BindingMode.OneTime || (mode == BindingMode.Default && (bindableProperty.DefaultBindingMode == BindingMode.TwoWay || bindableProperty.DefaultBindingMode == BindingMode.OneTime));
+            return mode == BindingMode.TwoWay || mode == BindingMode.OneWayToSource || (mode == BindingMode.Default && (bindableProperty.DefaultBindingMode == BindingMode.TwoWay || bindableProperty.DefaultBindingMode == BindingMode.OneWayToSource));
         }
 
         static bool ShouldUseSetter(BindingMode mode)
         {
-            return mode == BindingMode.TwoWay || mode == BindingMode.OneTime || mode == BindingMode.Default;
+            return mode == BindingMode.TwoWay || mode == BindingMode.OneWayToSource || mode == BindingMode.Default;
         }
     }
 }
