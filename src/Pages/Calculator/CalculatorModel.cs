@@ -2,10 +2,6 @@ using Torvovex.Calculator;
 
 namespace Torvovex.Pages.Calculator;
 
-public partial class CalculatorPage : ContentPage
-{
-}
-
 public class CalculatorModel: AbstractCalculatorModel
 {
     public override async Task navigateToRecent()
