@@ -43,7 +43,7 @@ public abstract partial class AbstractCalculatorModel : ObservableObject
     [ObservableProperty] private string entryText = "";
     [ObservableProperty] private int entryCursorPosition;
     [ObservableProperty] private double entryFontSize = 40;
-    [ObservableProperty] private string angelText;
+    [ObservableProperty] private string angleText;
     [ObservableProperty] private string roundText;
     [ObservableProperty] private bool sendResult;
     [ObservableProperty] private bool scCollapsed = true;
@@ -62,7 +62,7 @@ public abstract partial class AbstractCalculatorModel : ObservableObject
 
     protected AbstractCalculatorModel()
     {
-        angelText = angleNames[angleIndex];
+        angleText = angleNames[angleIndex];
         roundText = string.Format(AppResources.CalculatorRounding, decimalPlaces);
         loading = LoadCalcs();
     }
@@ -152,10 +152,10 @@ public abstract partial class AbstractCalculatorModel : ObservableObject
     private void ToggleScCollapsed() => ScCollapsed = !ScCollapsed;
 
     [RelayCommand]
-    private void ChangeAngelUnits()
+    private void ChangeAngleUnits()
     {
         angleIndex = (angleIndex + 1) % angleNames.Length;
-        AngelText = angleNames[angleIndex];
+        AngleText = angleNames[angleIndex];
     }
 
     [RelayCommand]
@@ -188,7 +188,7 @@ public abstract partial class AbstractCalculatorModel : ObservableObject
             return;
         }
         var result = value.ToString(CultureInfo.CurrentCulture);
-        SavedCalcs.Insert(0, new SavedCalc { Calculation = calculation, Result = result, AngleName = AngelText });
+        SavedCalcs.Insert(0, new SavedCalc { Calculation = calculation, Result = result, AngleName = AngleText });
         SetEntry(result, result.Length);
         resultShown = true;
         await CalcsSave();
@@ -206,7 +206,7 @@ public abstract partial class AbstractCalculatorModel : ObservableObject
     private async Task CalcsOpen(SavedCalc calc)
     {
         angleIndex = Math.Max(0, Array.IndexOf(angleNames, calc.AngleName));
-        AngelText = angleNames[angleIndex];
+        AngleText = angleNames[angleIndex];
         SetEntry(calc.Calculation, calc.Calculation.Length);
         await PlatformService.Navigation.GoBack();
     }

@@ -15,11 +15,8 @@ public abstract partial class AbstractBuildingMaterialsModel : AbstractDemandMod
     private string? lengthTextValue;
     [ObservableProperty]
     private string? depthTextValue;
-    /// <summary>
-    /// The volume (the page binds it as AreaTextValue).
-    /// </summary>
     [ObservableProperty]
-    private string? areaTextValue;
+    private string? volumeTextValue;
     [ObservableProperty]
     private string? weightTextValue;
 
@@ -51,11 +48,11 @@ public abstract partial class AbstractBuildingMaterialsModel : AbstractDemandMod
         // The volume in m³; densities are t/m³.
         var volume = last switch
         {
-            nameof(AreaTextValue) => Num(AreaTextValue) * m3,
+            nameof(VolumeTextValue) => Num(VolumeTextValue) * m3,
             nameof(WeightTextValue) => Num(WeightTextValue) * WeightFactor / 1000 / SelectedData?.Density,
             _ => Num(WidthTextValue) * Num(LengthTextValue) * Num(DepthTextValue) * m3,
         };
-        if (last != nameof(AreaTextValue)) AreaTextValue = Show(volume / m3);
+        if (last != nameof(VolumeTextValue)) VolumeTextValue = Show(volume / m3);
         if (last != nameof(WeightTextValue)) WeightTextValue = Show(volume * SelectedData?.Density * 1000 / WeightFactor);
     }
 
@@ -64,7 +61,7 @@ public abstract partial class AbstractBuildingMaterialsModel : AbstractDemandMod
         WidthTextValue = Scale(WidthTextValue, length);
         LengthTextValue = Scale(LengthTextValue, length);
         DepthTextValue = Scale(DepthTextValue, length);
-        AreaTextValue = Scale(AreaTextValue, Math.Pow(length, 3));
+        VolumeTextValue = Scale(VolumeTextValue, Math.Pow(length, 3));
         WeightTextValue = Scale(WeightTextValue, weight);
     }
 }

@@ -16,10 +16,10 @@ public partial class PalisadesModel : AbstractDemandModel<MaterialData>
     [ObservableProperty]
     private string? depthTextValue;
     /// <summary>
-    /// The volume of one palisade (the page binds it as AreaTextValue).
+    /// The volume of one palisade.
     /// </summary>
     [ObservableProperty]
-    private string? areaTextValue;
+    private string? volumeTextValue;
     [ObservableProperty]
     private string? countTextValue;
     [ObservableProperty]
@@ -35,9 +35,9 @@ public partial class PalisadesModel : AbstractDemandModel<MaterialData>
     protected override void Compute(string? last)
     {
         var m3 = Math.Pow(LengthFactor, 3);
-        var fromVolume = Latest(nameof(AreaTextValue), nameof(WidthTextValue), nameof(LengthTextValue), nameof(DepthTextValue)) == nameof(AreaTextValue);
-        var volume = fromVolume ? Num(AreaTextValue) * m3 : Num(WidthTextValue) * Num(LengthTextValue) * Num(DepthTextValue) * m3;
-        if (!fromVolume) AreaTextValue = Show(volume / m3);
+        var fromVolume = Latest(nameof(VolumeTextValue), nameof(WidthTextValue), nameof(LengthTextValue), nameof(DepthTextValue)) == nameof(VolumeTextValue);
+        var volume = fromVolume ? Num(VolumeTextValue) * m3 : Num(WidthTextValue) * Num(LengthTextValue) * Num(DepthTextValue) * m3;
+        if (!fromVolume) VolumeTextValue = Show(volume / m3);
         // One palisade in the weight unit.
         var piece = volume * SelectedData?.Density * 1000 / WeightFactor;
         if (Latest(nameof(CountTextValue), nameof(WeightTextValue)) == nameof(WeightTextValue)) CountTextValue = Show(Num(WeightTextValue) / piece);
@@ -49,7 +49,7 @@ public partial class PalisadesModel : AbstractDemandModel<MaterialData>
         WidthTextValue = Scale(WidthTextValue, length);
         LengthTextValue = Scale(LengthTextValue, length);
         DepthTextValue = Scale(DepthTextValue, length);
-        AreaTextValue = Scale(AreaTextValue, Math.Pow(length, 3));
+        VolumeTextValue = Scale(VolumeTextValue, Math.Pow(length, 3));
         WeightTextValue = Scale(WeightTextValue, weight);
     }
 }

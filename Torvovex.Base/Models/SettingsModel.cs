@@ -63,7 +63,7 @@ public partial class SettingsModel : ObservableObject
     }
 
     [RelayCommand]
-    private async Task ChangeAngelUnit()
+    private async Task ChangeAngleUnit()
     {
         AppSettings.Current.AngleUnit = await PlatformService.Dialog.UnitSelector(AppResources.Angle, Unit.Angles, AppSettings.Current.AngleUnit);
         await AppSettings.Current.Save();
@@ -92,7 +92,7 @@ public partial class SettingsModel : ObservableObject
     private Task EditBlockData() => EditList(AppSettings.Current.BlockDatas);
 
     [RelayCommand]
-    private Task EditStoneDate() => EditList(AppSettings.Current.StoneDatas);
+    private Task EditStoneData() => EditList(AppSettings.Current.StoneDatas);
 
     [RelayCommand]
     private Task EditGravelData() => EditList(AppSettings.Current.GravelDatas);

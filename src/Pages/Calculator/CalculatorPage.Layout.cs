@@ -186,8 +186,8 @@ public partial class CalculatorPage : ContentPage
         };
 
         var angleButton = new Button { Style = (Style)resources["TopButton"] };
-        angleButton.SetBinding(Button.TextProperty, new Binding("AngelText"));
-        angleButton.SetBinding(Button.CommandProperty, new Binding("ChangeAngelUnitsCommand"));
+        angleButton.SetBinding(Button.TextProperty, new Binding("AngleText"));
+        angleButton.SetBinding(Button.CommandProperty, new Binding("ChangeAngleUnitsCommand"));
         settingsStack.Children.Add(angleButton);
 
         var roundingButton = new Button { Style = (Style)resources["TopButton"] };
