@@ -38,14 +38,14 @@ namespace Torvovex.Dialog
 		public BaustoffeList(MaterialData selected = null)
 		{
 			InitializeComponent();
-			foreach (var list in new[] { listView1, listView2, listView3, listView4, listView5, listView6 }) list.ItemTemplate = CreateItemTemplate();
+			foreach (var list in new[] { blockList, stoneList, gravelList, sandList, clayList, otherList }) list.ItemTemplate = CreateItemTemplate();
 
-			listView1.ItemsSource = baustoffeToRadioList(AppSettings.Current.BlockDatas, selected);
-			listView2.ItemsSource = baustoffeToRadioList(AppSettings.Current.StoneDatas, selected);
-			listView3.ItemsSource = baustoffeToRadioList(AppSettings.Current.GravelDatas, selected);
-			listView4.ItemsSource = baustoffeToRadioList(AppSettings.Current.SandDatas, selected);
-			listView5.ItemsSource = baustoffeToRadioList(AppSettings.Current.ClayDatas, selected);
-			listView6.ItemsSource = baustoffeToRadioList(AppSettings.Current.OtherDatas, selected);
+			blockList.ItemsSource = baustoffeToRadioList(AppSettings.Current.BlockDatas, selected);
+			stoneList.ItemsSource = baustoffeToRadioList(AppSettings.Current.StoneDatas, selected);
+			gravelList.ItemsSource = baustoffeToRadioList(AppSettings.Current.GravelDatas, selected);
+			sandList.ItemsSource = baustoffeToRadioList(AppSettings.Current.SandDatas, selected);
+			clayList.ItemsSource = baustoffeToRadioList(AppSettings.Current.ClayDatas, selected);
+			otherList.ItemsSource = baustoffeToRadioList(AppSettings.Current.OtherDatas, selected);
 		}
 
 		protected override bool OnBackButtonPressed()
