@@ -1,24 +1,9 @@
-using System.CodeDom.Compiler;
-using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui;
-using Microsoft.Maui.Animations;
 using Microsoft.Maui.Controls;
-using Microsoft.Maui.Controls.Internals;
-using Microsoft.Maui.Controls.PlatformConfiguration;
-using Microsoft.Maui.Controls.Shapes;
-using Microsoft.Maui.Controls.Xaml;
-using Microsoft.Maui.Controls.Xaml.Diagnostics;
-using Microsoft.Maui.Dispatching;
-using Microsoft.Maui.Graphics;
-using Microsoft.Maui.Handlers;
-using Microsoft.Maui.Layouts;
-using static Microsoft.Maui.Controls.Button;
 
 namespace Torvovex.Dialog;
 
-#region C# code behind of RadioList.   
 public partial class RadioList
 {
     /// <summary>
@@ -115,5 +100,3 @@ internal sealed class RadioItem
 
     public bool Selected { get; set; } = false;
 }
-
-#endregion

@@ -1,18 +1,19 @@
-#nullable enable
+using Torvovex.Base;
+using Torvovex.Base.Models;
 
 namespace Torvovex.Pages
 {
-    public partial class Shortcuts : global::Microsoft.Maui.Controls.ContentPage
+    public partial class Shortcuts : ContentPage
     {
         /// <summary>
         /// Hides the base property to give typed access to the page's ShortcutsModel; the cast
         /// throws if another context type is set.
         /// </summary>
-        new public global::Torvovex.Base.Models.ShortcutsModel BindingContext
+        new public ShortcutsModel BindingContext
         {
             get
             {
-                return (global::Torvovex.Base.Models.ShortcutsModel)base.BindingContext;
+                return (ShortcutsModel)base.BindingContext;
             }
             set
             {
@@ -25,35 +26,35 @@ namespace Torvovex.Pages
             InitializeComponent();
             // Loading runs on a background thread and is not awaited, so the page can appear
             // before the list is filled.
-            _ = global::System.Threading.Tasks.Task.Run(global::Torvovex.Base.ShortcutData.Load);
+            _ = Task.Run(ShortcutData.Load);
         }
 
         protected override void OnDisappearing()
         {
             // Saving is started without awaiting whenever the page leaves view, including on
             // navigation within the app.
-            _ = global::System.Threading.Tasks.Task.Run(global::Torvovex.Base.ShortcutData.Save);
+            _ = Task.Run(ShortcutData.Save);
         }
 
-        private static void Image_DragStarting(object? sender, global::Microsoft.Maui.Controls.DragStartingEventArgs e)
+        private static void Image_DragStarting(object? sender, DragStartingEventArgs e)
         {
             if (sender is null)
             {
                 return;
             }
 
-            global::Microsoft.Maui.Controls.Grid parent = (global::Microsoft.Maui.Controls.Grid)((global::Microsoft.Maui.Controls.Image)sender).Parent;
+            Grid parent = (Grid)((Image)sender).Parent;
 
-            global::Microsoft.Maui.Controls.Label name = parent.FindByName<global::Microsoft.Maui.Controls.Label>("name");
-            global::Microsoft.Maui.Controls.Label address = parent.FindByName<global::Microsoft.Maui.Controls.Label>("address");
+            Label name = parent.FindByName<Label>("name");
+            Label address = parent.FindByName<Label>("address");
 
             int index = -1;
 
             // Entries are matched by both name and address as shown in the row labels; with
             // duplicates the last match wins, and -1 stays when nothing matches.
-            for (int i = 0; i < Base.ShortcutData.Current.Count; i++)
+            for (int i = 0; i < ShortcutData.Current.Count; i++)
             {
-                if (Base.ShortcutData.Current[i].Name == name.Text && Base.ShortcutData.Current[i].Adresse == address.Text)
+                if (ShortcutData.Current[i].Name == name.Text && ShortcutData.Current[i].Adresse == address.Text)
                 {
                     index = i;
                 }
@@ -61,10 +62,10 @@ namespace Torvovex.Pages
 
             // Stored as an invariant-culture string so SwipeView_Drop can parse it back with the
             // same culture.
-            e.Data.Properties["index"] = index.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
+            e.Data.Properties["index"] = index.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
-        private static void SwipeView_Drop(object? sender, global::Microsoft.Maui.Controls.DropEventArgs e)
+        private static void SwipeView_Drop(object? sender, DropEventArgs e)
         {
             if (sender is null)
             {
@@ -73,34 +74,34 @@ namespace Torvovex.Pages
 
             // The sender is the row's StackLayout; its parent SwipeView is the scope in which the
             // template names are looked up.
-            global::Microsoft.Maui.Controls.SwipeView parent = (global::Microsoft.Maui.Controls.SwipeView)((global::Microsoft.Maui.Controls.Element)sender).Parent;
+            SwipeView parent = (SwipeView)((Element)sender).Parent;
 
-            global::Microsoft.Maui.Controls.Grid dragDisplay = parent.FindByName<global::Microsoft.Maui.Controls.Grid>("dragDisplay");
+            Grid dragDisplay = parent.FindByName<Grid>("dragDisplay");
 
             // The gray placeholder shown during DragOver is hidden again once the drop completes.
             dragDisplay.IsVisible = false;
 
-            global::Microsoft.Maui.Controls.Label name = parent.FindByName<global::Microsoft.Maui.Controls.Label>("name");
-            global::Microsoft.Maui.Controls.Label address = parent.FindByName<global::Microsoft.Maui.Controls.Label>("address");
+            Label name = parent.FindByName<Label>("name");
+            Label address = parent.FindByName<Label>("address");
 
             int index = -1;
 
             // The drop target is located the same way as the dragged row, so both indices refer to
             // the same list.
-            for (int i = 0; i < Base.ShortcutData.Current.Count; i++)
+            for (int i = 0; i < ShortcutData.Current.Count; i++)
             {
-                if (Base.ShortcutData.Current[i].Name == name.Text && Base.ShortcutData.Current[i].Adresse == address.Text)
+                if (ShortcutData.Current[i].Name == name.Text && ShortcutData.Current[i].Adresse == address.Text)
                 {
                     index = i;
                 }
             }
 
             // Reads the index written by Image_DragStarting for this drag.
-            int dragIndex = System.Convert.ToInt32(((object)e.Data.Properties["index"]).ToString(), global::System.Globalization.CultureInfo.InvariantCulture);
+            int dragIndex = System.Convert.ToInt32(e.Data.Properties["index"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
             // The dragged entry is inserted before the target first, so the list briefly holds it
             // twice. Example: A,B,C,D, dragging D (3) onto B (1) gives A,D,B,C,D.
-            Base.ShortcutData.Current.Insert(index, Base.ShortcutData.Current[dragIndex]);
+            ShortcutData.Current.Insert(index, ShortcutData.Current[dragIndex]);
 
             // Inserting at or before the original position shifts it right by one, so the stale
             // copy is then at 4 and removal yields A,D,B,C. Dragging A (0) onto C (2) leaves A at
@@ -110,59 +111,59 @@ namespace Torvovex.Pages
                 dragIndex += 1;
             }
 
-            Base.ShortcutData.Current.RemoveAt(dragIndex);
+            ShortcutData.Current.RemoveAt(dragIndex);
 
             e.Handled = true;
         }
 
-        private static void SwipeView_DragOver(object? sender, global::Microsoft.Maui.Controls.DragEventArgs e)
+        private static void SwipeView_DragOver(object? sender, DragEventArgs e)
         {
             if (sender is null)
             {
                 return;
             }
 
-            global::Microsoft.Maui.Controls.SwipeView parent = (global::Microsoft.Maui.Controls.SwipeView)((global::Microsoft.Maui.Controls.Element)sender).Parent;
+            SwipeView parent = (SwipeView)((Element)sender).Parent;
 
-            global::Microsoft.Maui.Controls.Grid dragDisplay = parent.FindByName<global::Microsoft.Maui.Controls.Grid>("dragDisplay");
+            Grid dragDisplay = parent.FindByName<Grid>("dragDisplay");
 
             dragDisplay.IsVisible = true;
         }
 
-        private static void SwipeView_DragLeave(object? sender, global::Microsoft.Maui.Controls.DragEventArgs e)
+        private static void SwipeView_DragLeave(object? sender, DragEventArgs e)
         {
             if (sender is null)
             {
                 return;
             }
 
-            global::Microsoft.Maui.Controls.SwipeView parent = (global::Microsoft.Maui.Controls.SwipeView)((global::Microsoft.Maui.Controls.Element)sender).Parent;
-            global::Microsoft.Maui.Controls.Grid dragDisplay = parent.FindByName<global::Microsoft.Maui.Controls.Grid>("dragDisplay");
+            SwipeView parent = (SwipeView)((Element)sender).Parent;
+            Grid dragDisplay = parent.FindByName<Grid>("dragDisplay");
 
             dragDisplay.IsVisible = false;
         }
 
-        private void ShortcutEditCommand_Event(object? sender, global::System.EventArgs e)
+        private void ShortcutEditCommand_Event(object? sender, EventArgs e)
         {
             // Swipe items carry the row's ShortcutData as their binding context; other senders are
             // ignored.
-            if (sender is global::Microsoft.Maui.Controls.BindableObject item && item.BindingContext is global::Torvovex.Base.ShortcutData data)
+            if (sender is BindableObject item && item.BindingContext is ShortcutData data)
             {
                 BindingContext.ShortcutEditCommand.Execute(data);
             }
         }
 
-        private void ShortcutRemoveCommand_Event(object? sender, global::System.EventArgs e)
+        private void ShortcutRemoveCommand_Event(object? sender, EventArgs e)
         {
-            if (sender is global::Microsoft.Maui.Controls.BindableObject item && item.BindingContext is global::Torvovex.Base.ShortcutData data)
+            if (sender is BindableObject item && item.BindingContext is ShortcutData data)
             {
                 BindingContext.ShortcutRemoveCommand.Execute(data);
             }
         }
 
-        private void ShortcutOpenCommand_Event(object? sender, global::System.EventArgs e)
+        private void ShortcutOpenCommand_Event(object? sender, EventArgs e)
         {
-            if (sender is global::Microsoft.Maui.Controls.BindableObject item && item.BindingContext is global::Torvovex.Base.ShortcutData data)
+            if (sender is BindableObject item && item.BindingContext is ShortcutData data)
             {
                 BindingContext.ShortcutOpenCommand.Execute(data);
             }

@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-using System.Runtime.Versioning;
 namespace Torvovex.Pages.Soilmanagement;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
