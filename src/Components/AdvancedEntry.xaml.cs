@@ -41,7 +41,7 @@ namespace Torvovex.Components
         }
 
         /// <summary>
-        /// Never read by the code shown here.
+        /// Whether the on-screen keyboard may show; this control itself does not read it.
         /// </summary>
         public static readonly BindableProperty ShowKeyboardProperty =
             BindableProperty.Create(
