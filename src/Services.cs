@@ -67,8 +67,7 @@ namespace Torvovex
             Preferences.Set($"{key}1", string.Join("", chunks.ElementAtOrDefault(1)   ??Array.Empty<char>()));
             Preferences.Set($"{key}2", string.Join("", chunks.ElementAtOrDefault(2)   ??Array.Empty<char>()));
             Preferences.Set($"{key}3", string.Join("", chunks.ElementAtOrDefault(3)   ??Array.Empty<char>()));
-            value = string.Join("", chunks.ElementAtOrDefault(0) ?? Array.Empty<char>());
-            Preferences.Set(key, value);
+            Preferences.Set(key, string.Join("", chunks.ElementAtOrDefault(0) ?? Array.Empty<char>()));
             return Task.CompletedTask;
         }
     }
@@ -76,12 +75,7 @@ namespace Torvovex
     public class MauiInfoService : IInfoService
     {
         public async Task<string> AppVersion() =>
-            await Task.Run(() =>
-            {
-                var version = AppInfo.VersionString;
-                version = string.Join(".", version.Split(".").Where((_, i) => i < 3));
-                return version;
-            });
+            await Task.Run(() => string.Join(".", AppInfo.VersionString.Split(".").Where((_, i) => i < 3)));
 
         public async Task<string> BuildNumber() => await Task.Run(() => AppInfo.BuildString);
 
